@@ -1008,6 +1008,7 @@ namespace wmsgfxripper {
                 {
                 FileStream fStream = new FileStream(file, FileMode.Open, FileAccess.Read);
                 BinaryReader w = new BinaryReader( fStream );
+                Array.Clear(buffer, 0, buffer.Length);
                 w.Read(buffer, 0, buffer.GetUpperBound(0)+1);
                 w.Close();
                 }
@@ -1139,6 +1140,7 @@ namespace wmsgfxripper {
                             sprites.Add(temp);
                             }
                         sr.Close();   
+                        saved=true;
                         }
                     catch (Exception exc)
                         {       
@@ -1146,7 +1148,6 @@ namespace wmsgfxripper {
                         }
                     }
                  this.Cursor=Cursors.Arrow;
-                 saved=true;
                  panel1.Invalidate();
                  }
             }
@@ -1266,7 +1267,7 @@ namespace wmsgfxripper {
                     try
                         {
                         width=temp[offset-skip];
-                        height=temp[1+offset-skip];
+                        height=temp[(1+offset-skip)&0xffff];
                         numericUpDownWidth.Value=width;
                         numericUpDownHeight.Value=height;
                         }
@@ -1300,7 +1301,7 @@ namespace wmsgfxripper {
                     try
                         {
                         width=(byte)(temp[offset-skip]^4);
-                        height=(byte)(temp[1+offset-skip]^4);
+                        height=(byte)(temp[(1+offset-skip)&0xffff]^4);
                         numericUpDownWidth.Value=width;
                         numericUpDownHeight.Value=height;
                         }
@@ -1328,7 +1329,7 @@ namespace wmsgfxripper {
             if ((offset-skip)>=0)
                 {
                 temp=buffer;
-                width=temp[offset-skip+1];
+                width=temp[(offset-skip+1)&0xffff];
                 height=temp[offset-skip];
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
@@ -1352,7 +1353,7 @@ namespace wmsgfxripper {
                 {
                 temp=buffer;
                 // ^4 not &4 for XOR
-                width=(byte)(temp[offset-skip+1]^4);
+                width=(byte)(temp[(offset-skip+1)&0xffff]^4);
                 height=(byte)(temp[offset-skip]^4);
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
@@ -1496,7 +1497,7 @@ namespace wmsgfxripper {
                         {
                         gr.DrawString(string.Format("{0:X2}",buffer[address]),mediumFont,brush,x,y);
                         x+=30;
-                        address++;
+                        address=(address+1)&0xffff;
                         }
                     while (x<551);
                     }
@@ -1507,8 +1508,8 @@ namespace wmsgfxripper {
                 if (offset>=skip)
                     {                        
                     start=offset-skip;
-                    textBoxHexwh.Text=string.Format("{0:X2}",buffer[start])+" "+string.Format("{0:X2}",buffer[start+1]);        
-                    textBoxHexXORwh.Text=string.Format("{0:X2}",(buffer[start])^4)+" "+string.Format("{0:X2}",(buffer[start+1]^4));
+                    textBoxHexwh.Text=string.Format("{0:X2}",buffer[start])+" "+string.Format("{0:X2}",buffer[(start+1)&0xffff]);        
+                    textBoxHexXORwh.Text=string.Format("{0:X2}",(buffer[start])^4)+" "+string.Format("{0:X2}",(buffer[(start+1)&0xffff]^4));
                     }
                 else
                     {

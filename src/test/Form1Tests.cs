@@ -101,6 +101,7 @@ public class Form1Tests : IDisposable
         var readfile = typeof(Form1).GetMethod("readfile", BindingFlags.NonPublic | BindingFlags.Instance);
         string file = Path.GetTempFileName();
         File.WriteAllBytes(file, new byte[] { 0x12, 0x34, 0xFF });
+        Buffer[3] = 0x55;   // left by an earlier, larger file
         readfile.Invoke(form, new object[] { file, Buffer });
         Assert.Equal(new byte[] { 0x12, 0x34, 0xFF, 0x00 }, Buffer.Take(4));
 
@@ -184,6 +185,21 @@ public class Form1Tests : IDisposable
         Box("Offset").Value = 65530;
         Click("Skipwh");
         Assert.Equal(31, Box("Offset").Value);
+
+        // at the last byte the height and the rows wrap to $0000
+        Buffer[65535] = 9;
+        Buffer[0] = 4;
+        Get<ComboBox>("comboBoxNumPrecedingBytes").SelectedIndex = 0;
+        Box("Offset").Value = 65535;
+        Assert.Empty(Answering(() => Click("Loadwh")));
+        Assert.Equal(4, Box("Height").Value);
+        Click("Skipwh");
+        Assert.Equal(35, Box("Offset").Value);
+        Box("Offset").Value = 65535;
+        var panel = Get<Panel>("panel1");
+        using (var bitmap = new Bitmap(panel.Width, panel.Height))
+            panel.DrawToBitmap(bitmap, new Rectangle(0, 0, panel.Width, panel.Height));
+        Assert.Equal("09 04", Get<TextBox>("textBoxHexwh").Text);
     }
 
     [Fact]
@@ -288,6 +304,17 @@ public class Form1Tests : IDisposable
         seen = Answering(() => Click("List"), Pick(0, "Delete"), dialog => Press(dialog, "Close"));
         Assert.Equal(2, seen.Count);
         Assert.Equal(new[] { Line("bird", 300, 12, 34, "S") }, Sprites.Cast<string>());
+        Assert.False(Get<bool>("saved"));
+    }
+
+    [Fact]
+    public void LoadCancelledLeavesTheListUnsaved()
+    {
+        Sprites.Add(Line("ship", 100, 10, 20, "L"));
+        Set("saved", false);
+        var seen = Answering(() => Click("Load"), Reply(DialogResult.Yes));
+        Assert.Equal(2, seen.Count);
+        Assert.Single(Sprites);
         Assert.False(Get<bool>("saved"));
     }
 }
