@@ -375,7 +375,7 @@ namespace wmsgfxripper {
             this.buttonReset.TabIndex = 30;
             this.buttonReset.Text = "Reset";
             this.buttonReset.UseVisualStyleBackColor = true;
-            this.buttonReset.Click += new System.EventHandler(this.button7_Click);
+            this.buttonReset.Click += new System.EventHandler(this.buttonReset_Click);
             // 
             // label4
             // 
@@ -738,7 +738,7 @@ namespace wmsgfxripper {
             label9.Text=label4.Text;
             }
 
-        private void button7_Click(object sender, System.EventArgs e)
+        private void buttonReset_Click(object sender, System.EventArgs e)
             {
             const int offset=0;
             const int height=32;
