@@ -760,10 +760,8 @@ namespace wmsgfxripper {
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             if (comboBoxView.SelectedIndex==3)
                 {
-                byte[] temp;
-                temp=buffer;
-                width=temp[offset-2];
-                height=temp[offset-1];        
+                width=buffer[offset-2];
+                height=buffer[offset-1];        
                 }
             else
                 {                     
@@ -786,10 +784,8 @@ namespace wmsgfxripper {
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             if (comboBoxView.SelectedIndex==3)
                 {
-                byte[] temp;
-                temp=buffer;
-                width=temp[offset-2];
-                height=temp[offset-1];        
+                width=buffer[offset-2];
+                height=buffer[offset-1];        
                 }
             else
                 {                     
@@ -1032,11 +1028,9 @@ namespace wmsgfxripper {
             {
                 do
                 {
-                    decimal num = numericUpDownOffset.Value;
-                    if ((decimal)Convert.ToInt32(((string)sprites[i]).Substring(51, 5)) == num)
+                    if (Convert.ToInt32(((string)sprites[i]).Substring(51, 5)) == numericUpDownOffset.Value)
                     {
-                        char[] chars = new char[0];
-                        dup = "That offset is already in the list. " + " Add anyway?\n" + ((string)sprites[i]).Substring(0, 50).TrimEnd(chars) + " ("
+                        dup = "That offset is already in the list.  Add anyway?\n" + ((string)sprites[i]).Substring(0, 50).TrimEnd() + " ("
                         + Convert.ToString(Convert.ToInt32(((string)sprites[i]).Substring(57, 3))) + ", "
                         + Convert.ToString(Convert.ToInt32(((string)sprites[i]).Substring(61, 3))) + ")";
                         if (MessageBox.Show(dup, "Wms Gfx Ripper", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.No)
@@ -1119,7 +1113,7 @@ namespace wmsgfxripper {
             {
             if (saved || (MessageBox.Show("Sprite list has not been saved.  Continue with load?","Wms Gfx Ripper",MessageBoxButtons.YesNo, MessageBoxIcon.Question)!=DialogResult.No))
                 {
-                string temp;
+                string line;
                 this.Cursor=Cursors.WaitCursor;
                 OpenFileDialog dlg=new OpenFileDialog();
                 dlg.Title="Select sprite file";
@@ -1135,9 +1129,9 @@ namespace wmsgfxripper {
                         {
                         StreamReader sr = new StreamReader(new FileStream(spritefilename,FileMode.Open));  
                         sprites.Clear();
-                        while ((temp = sr.ReadLine())!=null)
+                        while ((line = sr.ReadLine())!=null)
                             {      
-                            sprites.Add(temp);
+                            sprites.Add(line);
                             }
                         sr.Close();   
                         saved=true;
@@ -1222,22 +1216,20 @@ namespace wmsgfxripper {
 
         private void buttonFwdNotEmpty_Click(object sender, System.EventArgs e)
             {
-            byte zero;
+            byte value;
             int offset;
-            byte[] file;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
-            for (file=buffer;((zero=file[offset])==0x00 || zero==0xff) && offset<65535;offset++)
+            for (;((value=buffer[offset])==0x00 || value==0xff) && offset<65535;offset++)
                 ;
             numericUpDownOffset.Value=offset;
             }
 
         private void buttonBackNotEmpty_Click(object sender, System.EventArgs e)
             {
-            byte zero;
+            byte value;
             int offset;
-            byte[] file;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
-            for (file=buffer;((zero=file[offset])==0x00 || zero==0xff) && offset>0;offset--)
+            for (;((value=buffer[offset])==0x00 || value==0xff) && offset>0;offset--)
                 ;
             numericUpDownOffset.Value=offset;
             }
@@ -1256,18 +1248,16 @@ namespace wmsgfxripper {
             int skip;
             byte width;
             byte height;
-            byte[] temp;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             skip=comboBoxNumPrecedingBytes.SelectedIndex;
             if ((offset-skip)>=0)
                 {
-                temp=buffer;
-                if (temp[offset-skip]<152)
+                if (buffer[offset-skip]<152)
                     {                                
                     try
                         {
-                        width=temp[offset-skip];
-                        height=temp[(1+offset-skip)&0xffff];
+                        width=buffer[offset-skip];
+                        height=buffer[(1+offset-skip)&0xffff];
                         numericUpDownWidth.Value=width;
                         numericUpDownHeight.Value=height;
                         }
@@ -1289,19 +1279,17 @@ namespace wmsgfxripper {
             int skip;
             byte width;
             byte height;
-            byte[] temp;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             skip=comboBoxNumPrecedingBytes.SelectedIndex;
             if ((offset-skip)>=0)
                 {
-                temp=buffer;
-                if (temp[offset-skip]<152)
+                if (buffer[offset-skip]<152)
                     {               
                     // warning, use ^ instead of & for XOR!!!
                     try
                         {
-                        width=(byte)(temp[offset-skip]^4);
-                        height=(byte)(temp[(1+offset-skip)&0xffff]^4);
+                        width=(byte)(buffer[offset-skip]^4);
+                        height=(byte)(buffer[(1+offset-skip)&0xffff]^4);
                         numericUpDownWidth.Value=width;
                         numericUpDownHeight.Value=height;
                         }
@@ -1323,14 +1311,12 @@ namespace wmsgfxripper {
             int skip;
             byte width;
             byte height;
-            byte[] temp;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             skip=comboBoxNumPrecedingBytes.SelectedIndex;
             if ((offset-skip)>=0)
                 {
-                temp=buffer;
-                width=temp[(offset-skip+1)&0xffff];
-                height=temp[offset-skip];
+                width=buffer[(offset-skip+1)&0xffff];
+                height=buffer[offset-skip];
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
                 if (offset<0) offset=((-1-offset)>>16)*0x10000+offset+0x10000;
@@ -1346,15 +1332,13 @@ namespace wmsgfxripper {
             int skip;
             byte width;
             byte height;
-            byte[] temp;
             offset=Convert.ToInt32(numericUpDownOffset.Value);
             skip=comboBoxNumPrecedingBytes.SelectedIndex;
             if ((offset-skip)>=0)
                 {
-                temp=buffer;
                 // ^4 not &4 for XOR
-                width=(byte)(temp[(offset-skip+1)&0xffff]^4);
-                height=(byte)(temp[offset-skip]^4);
+                width=(byte)(buffer[(offset-skip+1)&0xffff]^4);
+                height=(byte)(buffer[offset-skip]^4);
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
                 if (offset<0) offset=((-1-offset)>>16)*0x10000+offset+0x10000;
