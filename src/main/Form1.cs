@@ -944,11 +944,11 @@ namespace wmsgfxripper {
                             if (index>=0 && index<65536)
                             {
                                 color=colors[buffer[index]>>4];
-                                red=(byte)((uint)(color<<1)&14);
+                                red=(byte)((color<<1)&14);
                                 if (red>6) red++;
-                                green=(byte)((byte)(color&56)>>2);
+                                green=(byte)((color&56)>>2);
                                 if (green>6) green++;
-                                blue=(byte)((10*((uint)color>>6))>>1);
+                                blue=(byte)((10*(color>>6))>>1);
                                 brush=new SolidBrush(Color.FromArgb(255,(red<<4)|red,(green<<4)|green,(blue<<4)|blue));
                             }
                             else
@@ -965,11 +965,11 @@ namespace wmsgfxripper {
                             if (index>=0 && index<65536)
                             {
                                 color=colors[buffer[index]&15];
-                                red=(byte)((uint)(color<<1)&14);
+                                red=(byte)((color<<1)&14);
                                 if (red>6) red++;
-                                green=(byte)((byte)(color&56)>>2);
+                                green=(byte)((color&56)>>2);
                                 if (green>6) green++;
-                                blue=(byte)((10*((uint)color>>6))>>1);
+                                blue=(byte)((10*(color>>6))>>1);
                                 brush=new SolidBrush(Color.FromArgb(255,(red<<4)|red,(green<<4)|green,(blue<<4)|blue));
                             }
                             else
@@ -1186,14 +1186,14 @@ namespace wmsgfxripper {
             {
             trackBarZoom.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==1);
             buttonAdd.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==3);
-            buttonBackPage.Enabled=(comboBoxView.SelectedIndex==0)?true:false;
-            buttonBackLine.Enabled=(comboBoxView.SelectedIndex==0)?true:false;          
-            buttonFwdPage.Enabled=(comboBoxView.SelectedIndex==0)?true:false;
-            buttonFwdLine.Enabled=(comboBoxView.SelectedIndex==0)?true:false;            
-            buttonReset.Enabled=(comboBoxView.SelectedIndex==0)?true:false;
+            buttonBackPage.Enabled=(comboBoxView.SelectedIndex==0);
+            buttonBackLine.Enabled=(comboBoxView.SelectedIndex==0);          
+            buttonFwdPage.Enabled=(comboBoxView.SelectedIndex==0);
+            buttonFwdLine.Enabled=(comboBoxView.SelectedIndex==0);            
+            buttonReset.Enabled=(comboBoxView.SelectedIndex==0);
             buttonList.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==3);
-            buttonFwdNotEmpty.Enabled=(comboBoxView.SelectedIndex==0)?true:false;
-            buttonBackNotEmpty.Enabled=(comboBoxView.SelectedIndex==0)?true:false;
+            buttonFwdNotEmpty.Enabled=(comboBoxView.SelectedIndex==0);
+            buttonBackNotEmpty.Enabled=(comboBoxView.SelectedIndex==0);
             numericUpDownWidth.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==3);
             numericUpDownHeight.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==3);
             numericUpDownOffset.Enabled=(comboBoxView.SelectedIndex==0)||(comboBoxView.SelectedIndex==3);
@@ -1421,11 +1421,11 @@ namespace wmsgfxripper {
                     gr.DrawString(string.Format("{0:X1}",index),mediumFont,brush,x-19+4,10);
                     gr.DrawString(string.Format("{0:X2}",colors[index]),mediumFont,brush,x-19,50);
                     color=colors[index&15];
-                    red=(byte)((uint)(color<<1)&14);
+                    red=(byte)((color<<1)&14);
                     if (red>6) red++;
-                    green=(byte)((byte)(color&56)>>2);
+                    green=(byte)((color&56)>>2);
                     if (green>6) green++;
-                    blue=(byte)((10*((uint)color>>6))>>1);
+                    blue=(byte)((10*(color>>6))>>1);
                     colorbrush=new SolidBrush(Color.FromArgb(255,(red<<4)|red,(green<<4)|green,(blue<<4)|blue));
 
                     x1=x-20;
