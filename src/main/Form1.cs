@@ -1003,10 +1003,10 @@ namespace wmsgfxripper {
             try
                 {
                 FileStream fStream = new FileStream(file, FileMode.Open, FileAccess.Read);
-                BinaryReader w = new BinaryReader( fStream );
+                BinaryReader reader = new BinaryReader( fStream );
                 Array.Clear(buffer, 0, buffer.Length);
-                w.Read(buffer, 0, buffer.GetUpperBound(0)+1);
-                w.Close();
+                reader.Read(buffer, 0, buffer.GetUpperBound(0)+1);
+                reader.Close();
                 }
             catch ( Exception exc )
                 {
@@ -1045,15 +1045,15 @@ namespace wmsgfxripper {
             descform form=new descform(prevtext);
             if (form.ShowDialog()==DialogResult.OK) {
                 prevtext=form.desctext.PadRight(50);
-                string plural;
+                string layout;
                 if (comboBoxLayout.SelectedIndex==0) {
-                    plural=" L";
+                    layout=" L";
                     }
                 else
                     {
-                    plural=" S";
+                    layout=" S";
                     }
-                sprites.Add(prevtext+" "+Convert.ToString(numericUpDownOffset.Value).PadRight(5)+" "+Convert.ToString(numericUpDownWidth.Value).PadRight(3)+" "+Convert.ToString(numericUpDownHeight.Value).PadRight(3)+plural);
+                sprites.Add(prevtext+" "+Convert.ToString(numericUpDownOffset.Value).PadRight(5)+" "+Convert.ToString(numericUpDownWidth.Value).PadRight(3)+" "+Convert.ToString(numericUpDownHeight.Value).PadRight(3)+layout);
                 saved=false;
                 }
             panel1.Invalidate();           
