@@ -1455,7 +1455,7 @@ namespace wmsgfxripper {
                 brush=new SolidBrush(Color.White);
                 offset=Convert.ToInt32(numericUpDownOffset.Value);        
                 skip=comboBoxNumPrecedingBytes.SelectedIndex;    
-                if (offset>(skip-1))
+                if (offset>=skip)
                     {
                     start=offset-skip;
                     gr.DrawString(string.Format("{0:X4}:",start),mediumFont,brush,20,50);
