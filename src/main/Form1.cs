@@ -1315,8 +1315,8 @@ namespace wmsgfxripper {
             skip=comboBoxNumPrecedingBytes.SelectedIndex;
             if ((offset-skip)>=0)
                 {
-                width=buffer[(offset-skip+1)&0xffff];
-                height=buffer[offset-skip];
+                height=buffer[(offset-skip+1)&0xffff];
+                width=buffer[offset-skip];
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
                 if (offset<0) offset=((-1-offset)>>16)*0x10000+offset+0x10000;
@@ -1337,8 +1337,8 @@ namespace wmsgfxripper {
             if ((offset-skip)>=0)
                 {
                 // ^4 not &4 for XOR
-                width=(byte)(buffer[(offset-skip+1)&0xffff]^4);
-                height=(byte)(buffer[offset-skip]^4);
+                height=(byte)(buffer[(offset-skip+1)&0xffff]^4);
+                width=(byte)(buffer[offset-skip]^4);
                 offset+=width*height+skip;
                 // wrap if negative (-1=65535, -2=65534)
                 if (offset<0) offset=((-1-offset)>>16)*0x10000+offset+0x10000;
